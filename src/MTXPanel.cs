@@ -1,0 +1,8 @@
+/// <summary>
+/// With no None member, an unset field defaults to CashPanel.
+/// </summary>
+public enum MTXPanel
+{
+	CashPanel,
+	DollarsPanel
+}
