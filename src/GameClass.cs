@@ -118,7 +118,7 @@ public class GameClass : MonoBehaviour {
     /// million it prints the whole number with group separators. Values of 1e48 and above stay in
     /// Quattuordecillion, so 1e48 shows as "1,000 Quattuordecillion".
     /// </summary>
-    public string ConvertNumberToNiceNumber(double newNumber, bool isLong) {
+    public string ConvertNumberToNiceNumber(double newNumber, bool isLong = true) {
         string returnString = string.Empty;
 
         bool isNegative = false;

@@ -45,23 +45,23 @@ public class InApp : GameClass {
 	{
 		string packageID = string.Empty;
 
-		if(mtxBundle == (int)MTXBundles.DoubleStreetValue)
+		if(mtxBundle == (int)MTXBundles.DoubleStreetID)
 			packageID = doubleStreetValueID;
-		else if(mtxBundle == (int)MTXBundles.DoubleDollars)
+		else if(mtxBundle == (int)MTXBundles.DoubleDollarsID)
 			packageID = doubleDollarsID;
-		else if(mtxBundle == (int)MTXBundles.SmallDollars)
+		else if(mtxBundle == (int)MTXBundles.SmallDollarsID)
 			packageID = smallDollarsID;
-		else if(mtxBundle == (int)MTXBundles.MedDollars)
+		else if(mtxBundle == (int)MTXBundles.MedDollarsID)
 			packageID = medDollarsID;
-		else if(mtxBundle == (int)MTXBundles.LargeDollars)
+		else if(mtxBundle == (int)MTXBundles.LargeDollarsID)
 			packageID = largeDollarsID;
-		else if(mtxBundle == (int)MTXBundles.SmallCash)
+		else if(mtxBundle == (int)MTXBundles.SmallCashID)
 			packageID = smallCashID;
-		else if(mtxBundle == (int)MTXBundles.MedCash)
+		else if(mtxBundle == (int)MTXBundles.MedCashID)
 			packageID = medCashID;
-		else if(mtxBundle == (int)MTXBundles.LargeCash)
+		else if(mtxBundle == (int)MTXBundles.LargeCashID)
 			packageID = largeCashID;
-		else if(mtxBundle == (int)MTXBundles.HugeCash)
+		else if(mtxBundle == (int)MTXBundles.HugeCashID)
 			packageID = hugeCashID;
 		
 		return packageID;
@@ -203,49 +203,49 @@ public class InApp : GameClass {
 		if(purchase.productId == doubleStreetValueID)
 		{
 			GetGameManager().DoubleStreetValue();
-			purchaseSuccessID = (int)MTXBundles.DoubleStreetValue;
+			purchaseSuccessID = (int)MTXBundles.DoubleStreetID;
 		}
 		
 		if(purchase.productId == smallCashID)
 		{
 			GoogleIAB.consumeProduct(smallCashID);
-			purchaseSuccessID = (int)MTXBundles.SmallCash;
+			purchaseSuccessID = (int)MTXBundles.SmallCashID;
 		}
 		if(purchase.productId == medCashID)
 		{
 			GoogleIAB.consumeProduct(medCashID);
-			purchaseSuccessID = (int)MTXBundles.MedCash;
+			purchaseSuccessID = (int)MTXBundles.MedCashID;
 		}
 		if(purchase.productId == largeCashID)
 		{
 			GoogleIAB.consumeProduct(largeCashID);
-			purchaseSuccessID = (int)MTXBundles.LargeCash;
+			purchaseSuccessID = (int)MTXBundles.LargeCashID;
 		} 
 		if(purchase.productId == hugeCashID)
 		{
 			GoogleIAB.consumeProduct(hugeCashID);
-			purchaseSuccessID = (int)MTXBundles.HugeCash;
+			purchaseSuccessID = (int)MTXBundles.HugeCashID;
 		}
 		if(purchase.productId == smallDollarsID)
 		{
 			GoogleIAB.consumeProduct(smallDollarsID);
-			purchaseSuccessID = (int)MTXBundles.SmallDollars;
+			purchaseSuccessID = (int)MTXBundles.SmallDollarsID;
 		}
 		if(purchase.productId == medDollarsID)
 		{
 			GoogleIAB.consumeProduct(medDollarsID);
-			purchaseSuccessID = (int)MTXBundles.MedDollars;
+			purchaseSuccessID = (int)MTXBundles.MedDollarsID;
 		}
 		if(purchase.productId == largeDollarsID)
 		{
 			GoogleIAB.consumeProduct(largeDollarsID);
-			purchaseSuccessID = (int)MTXBundles.LargeDollars;
+			purchaseSuccessID = (int)MTXBundles.LargeDollarsID;
 		}
 		
 		if(purchase.productId == doubleDollarsID)
 		{
 			GetGameManager().DoubleDollars();
-			purchaseSuccessID = (int)MTXBundles.DoubleDollars;
+			purchaseSuccessID = (int)MTXBundles.DoubleDollarsID;
 		}
 		
 		GetFlurryManager().LogPurchaseComplete(purchaseSuccessID);
