@@ -24,7 +24,7 @@ public class BackgroundManager : EntityManager
     /// </summary>
     private void SaveNewBackground(int number, GameEntity buildingToSave)
     {
-        if(GetSaveManager().GetSaveData(identifier + number) == 0)
+        if(GetSaveManager().GetSaveData(identifier + number + "ID") == 0)
         {
             buildingToSave.SaveSpecificEntity(number);
         }

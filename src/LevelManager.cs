@@ -201,11 +201,11 @@ public class LevelManager : GameClass
     }
 
     /// <summary>
-    /// Indexes tapModifierCost by the per-second level, so both upgrades share one price table.
+    /// Indexes perSecModifierCost, the per-second upgrade's own price table, by the per-second level.
     /// </summary>
     public int GetPerSecCost()
     {
-        return tapModifierCost[GetPerSecLevel()];
+        return perSecModifierCost[GetPerSecLevel()];
     }
 
     public bool IsPerSecMaxed()
@@ -507,9 +507,9 @@ public class LevelManager : GameClass
 
     public GameModifier GetNextGameModifier()
     {
-        // Levels at or above the purchased ceiling are unreachable, even when more entries exist
-        // in the array.
-        if((modifierLevel + 1) >= GetMaxModifierLevelOffset())
+        // Levels above the purchased ceiling are unreachable, even when more entries exist in the
+        // array.
+        if((modifierLevel + 1) > GetMaxModifierLevelOffset())
         {
             return null;
         }
