@@ -126,7 +126,7 @@ namespace UnityEngine
 				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					bool serialized = field.IsPublic || field.IsDefined(typeof(SerializeField), false);
-					if (!serialized || field.IsNotSerialized || field.IsInitOnly)
+					if (!serialized || field.IsNotSerialized || field.IsInitOnly || typeof(Delegate).IsAssignableFrom(field.FieldType))
 						continue;
 					field.SetValue(to, CopyValue(field.GetValue(from), map));
 				}
@@ -170,9 +170,10 @@ namespace UnityEngine
 					child.gameObject.DestroyNow();
 				if (gameObject.activeInHierarchy)
 					gameObject.Deactivate();
-				gameObject.transform.SetParent(null, false);
 				foreach (Component component in gameObject.components)
 					component.destroyed = true;
+				gameObject.transform.parent?.children.Remove(gameObject.transform);
+				gameObject.transform.parentTransform = null;
 				EngineHost.objects.Remove(gameObject);
 			}
 			else if (this is Component component)
@@ -248,9 +249,10 @@ namespace UnityEngine
 		internal void Deactivate()
 		{
 			foreach (Component component in components.ToList())
-				if (component is Behaviour behaviour && behaviour.enabled)
+				if (component is Behaviour behaviour)
 				{
-					behaviour.SendMessage("OnDisable");
+					if (behaviour.enabled)
+						behaviour.SendMessage("OnDisable");
 					(behaviour as MonoBehaviour)?.StopAllCoroutines();
 				}
 			foreach (Transform child in transform.children.ToList())
@@ -581,6 +583,14 @@ namespace UnityEngine
 					behaviour.SendMessage(message, args);
 		}
 
+		// Messages of the frame go only to behaviours whose Start has run.
+		static void SendStarted(string message)
+		{
+			foreach (Behaviour behaviour in Live())
+				if (behaviour.started && behaviour.isActiveAndEnabled)
+					behaviour.SendMessage(message);
+		}
+
 		public static void Step()
 		{
 			Time.deltaTime = 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30);
@@ -598,15 +608,13 @@ namespace UnityEngine
 					behaviour.SendMessage("Start");
 				}
 			}
-			foreach (Behaviour behaviour in Live())
-				if (behaviour.started && behaviour.isActiveAndEnabled)
-					behaviour.SendMessage("Update");
+			SendStarted("Update");
 			foreach (Behaviour behaviour in Live())
 				if (behaviour is MonoBehaviour mono && mono.isActiveAndEnabled)
 					mono.StepCoroutines();
-			Send("LateUpdate");
+			SendStarted("LateUpdate");
 			GUI.drawn.Clear();
-			Send("OnGUI");
+			SendStarted("OnGUI");
 			Graphics.blits.Clear();
 			foreach (Camera camera in Live().OfType<Camera>().Where(c => c.isActiveAndEnabled))
 			{
