@@ -407,6 +407,7 @@ namespace UnityEngine
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal string methodName;
 		internal float resumeAt;
+		internal int yieldedFrame;
 		internal bool done;
 	}
 
@@ -485,6 +486,7 @@ namespace UnityEngine
 					coroutine.stack.Push(nested);
 					continue;
 				}
+				coroutine.yieldedFrame = Time.frameCount;
 				if (yielded is WaitForSeconds wait)
 					coroutine.resumeAt = Time.time + wait.seconds;
 				else if (yielded is Coroutine other)
@@ -504,7 +506,7 @@ namespace UnityEngine
 		{
 			foreach (Coroutine coroutine in coroutines.ToList())
 			{
-				if (!coroutine.done && coroutine.resumeAt <= Time.time + 0.0001f)
+				if (!coroutine.done && coroutine.yieldedFrame < Time.frameCount && coroutine.resumeAt <= Time.time + 0.0001f)
 					Advance(coroutine);
 			}
 		}
@@ -537,6 +539,7 @@ namespace UnityEngine
 	{
 		public static float deltaTime { get; internal set; }
 		public static float time { get; internal set; }
+		public static int frameCount { get; internal set; }
 	}
 
 	/// <summary>
@@ -561,6 +564,7 @@ namespace UnityEngine
 			toDestroy.Clear();
 			Time.time = 0;
 			Time.deltaTime = 0;
+			Time.frameCount = 0;
 			Application.targetFrameRate = -1;
 			Random.seed = seed;
 			PlayerPrefs.Forget();
@@ -595,6 +599,7 @@ namespace UnityEngine
 		{
 			Time.deltaTime = 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30);
 			Time.time += Time.deltaTime;
+			Time.frameCount++;
 			bool startedAny = true;
 			while (startedAny)
 			{
