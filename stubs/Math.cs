@@ -115,26 +115,6 @@ namespace UnityEngine
 			return new Vector3(a.x / d, a.y / d, a.z / d);
 		}
 
-		public static bool operator ==(Vector3 a, Vector3 b)
-		{
-			return (a - b).magnitude < 1e-5f;
-		}
-
-		public static bool operator !=(Vector3 a, Vector3 b)
-		{
-			return !(a == b);
-		}
-
-		public override bool Equals(object other)
-		{
-			return other is Vector3 v && this == v;
-		}
-
-		public override int GetHashCode()
-		{
-			return x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2;
-		}
-
 		public static Vector3 Cross(Vector3 a, Vector3 b)
 		{
 			return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
@@ -290,26 +270,6 @@ namespace UnityEngine
 
 		public static Color white { get { return new Color(1, 1, 1, 1); } }
 		public static Color red { get { return new Color(1, 0, 0, 1); } }
-
-		public static bool operator ==(Color a, Color b)
-		{
-			return a.r == b.r && a.g == b.g && a.b == b.b && a.a == b.a;
-		}
-
-		public static bool operator !=(Color a, Color b)
-		{
-			return !(a == b);
-		}
-
-		public override bool Equals(object other)
-		{
-			return other is Color c && this == c;
-		}
-
-		public override int GetHashCode()
-		{
-			return r.GetHashCode() ^ g.GetHashCode() << 2 ^ b.GetHashCode() >> 2 ^ a.GetHashCode() >> 1;
-		}
 
 		public override string ToString()
 		{
