@@ -165,7 +165,7 @@ public class GameManager : GameClass
 		}
 		else
 		{
-			dollarsToEarn += GetLevelManager().GetModifierValue() * (GetBuildingManager().GetTotalSecondValue() * GetLevelManager().GetCurrentGameModifier().GetCurrentMultiplier());
+			dollarsToEarn += (GetLevelManager().GetModifierValue()/reverseModifier) * (GetBuildingManager().GetTotalSecondValue() * GetLevelManager().GetCurrentGameModifier().GetCurrentMultiplier());
 			offlineTimeLeft -= GetLevelManager().GetModifierValue()/reverseModifier;
 			GetLevelManager().SetModifierValue(100);
 			
@@ -184,6 +184,7 @@ public class GameManager : GameClass
 	public void DoubleDollars()
 	{
 		GetSaveManager().SaveData("DoubleDollars",1);
+		GetBuildingManager().UpdateAllBuildings();
 	}
 	
 	public bool IsDoubleDollarsDoubled()
@@ -389,6 +390,7 @@ public class GameManager : GameClass
 		GetBuildingManager().ResetManager();
 		GetPersonManager().ResetManager();
 		GetVehicleManager().ResetManager();
+		GetBuildingManager().UpdateAllBuildings();
 
 		IncreaseNumberOfStreets();
 

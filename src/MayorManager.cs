@@ -89,6 +89,7 @@ public class MayorManager : GameClass
         // choice.
         GetSaveManager().SaveData("ActiveMayor", (int)newActiveMayor.entityID);
         UpdateMayorIcon();
+        GetBuildingManager().UpdateAllBuildings();
     }
 
     public MayorEntity GetActiveMayor()
@@ -117,6 +118,7 @@ public class MayorManager : GameClass
         else
         {
             UpdateMayorIcon();
+            GetBuildingManager().UpdateAllBuildings();
         }
     }
 
