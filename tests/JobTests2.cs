@@ -248,11 +248,11 @@ public class JobTests2
 	{
 		// The game saved its clock an hour ago when it quit.
 		Begin(0, "sysString", DateTime.Now.AddHours(-1).ToBinary().ToString());
-		Assert.Equal(Green("$ ") + "8.2 Mill", GameScene.Text("offlineGoldAmount"));
-		Assert.InRange(Convert.ToDouble(PlayerPrefs.GetString("IdleGoldPool")), 3600 * 2268.0, 3610 * 2268.0);
+		Assert.Equal(Green("$ ") + "8.6 Mill", GameScene.Text("offlineGoldAmount"));
+		Assert.InRange(Convert.ToDouble(PlayerPrefs.GetString("IdleGoldPool")), 3600 * 2376.0, 3610 * 2376.0);
 		Press("GameManager.CollectOfflineGold");
 		Assert.False(GameScene.Shown("offlineGoldAmount"));
-		Assert.Equal(Green("$ ") + "8.2 Mill", GameScene.Text("dollarText"));
+		Assert.Equal(Green("$ ") + "8.6 Mill", GameScene.Text("dollarText"));
 		Assert.Equal("0", PlayerPrefs.GetString("IdleGoldPool"));
 	}
 
@@ -272,7 +272,7 @@ public class JobTests2
 		double before = level.GetDollars();
 		Assert.Contains("Advertisement shown", Press("GameManager.ShowCheerleaderAd"));
 		Assert.Equal(GameScene.Find<GameManager>().GetCheerleaderBonus(), level.GetDollars() - before, 3);
-		Assert.Equal(Green("$ ") + "1.9 Mill", GameScene.Text("prizeText"));
+		Assert.Equal(Green("$ ") + "2.0 Mill", GameScene.Text("prizeText"));
 		Assert.Equal("woo", GameScene.Text("titleText"));
 		Assert.True(GameScene.Shown("backButton"));
 
