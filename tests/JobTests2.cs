@@ -37,6 +37,15 @@ public class JobTests2
 		GameScene.Press("wait 0.5");
 	}
 
+	// The buildings' stored income already counts every bonus in force.
+	static void AssertIncomeIsCurrent()
+	{
+		BuildingManager buildings = GameScene.Find<BuildingManager>();
+		double income = buildings.GetTotalSecondValue();
+		Press("BuildingManager.UpdateAllBuildings");
+		Assert.Equal(buildings.GetTotalSecondValue(), income);
+	}
+
 	static string Press(params string[] commands)
 	{
 		return string.Concat(commands.Select(GameScene.Press));
@@ -72,15 +81,17 @@ public class JobTests2
 	[Fact]
 	public void Job10_NewStreet()
 	{
-		Begin(7, "GCash", 5);
+		Begin(7, "GCash", 5, "Person1ID", (int)EntityID.PersonRunner);
 		Press("BuildingManager.ReturnToTownHall", "ConfirmUI.ShowPanel", "GameManager.EnterConfirmMode");
-		Assert.Equal("27", GameScene.Text("cashAmount"));
+		Assert.Equal("28", GameScene.Text("cashAmount"));
 		Assert.Equal("1", GameScene.Text("flagAmount"));
 		string log = Press("GameManager.ResetStreet");
 		Assert.Contains("Analytics event: StreetNumber2", log);
-		Assert.Equal("32", GameScene.Text("gcashText"));
+		Assert.Equal("33", GameScene.Text("gcashText"));
 		Assert.Equal("1", GameScene.Text("flagText"));
-		Assert.Equal(1027f, PlayerPrefs.GetFloat("Score"));
+		Assert.Equal(1028f, PlayerPrefs.GetFloat("Score"));
+		// The new street earns without the old street's people.
+		AssertIncomeIsCurrent();
 		string screen = Press("wait 0.1", "show");
 		Assert.DoesNotContain("BuildingCoffeeShop", screen);
 		Assert.Contains("entity CivilService(Clone) x 13", screen);
@@ -147,6 +158,7 @@ public class JobTests2
 		Assert.Equal("Grandma", TextOf("TownHallUI", "mayorName"));
 		Assert.Equal(Green("10%"), GameScene.Text("residentStat"));
 		Assert.Equal("10", GameScene.Text("happinessStat"));
+		AssertIncomeIsCurrent();
 
 		Press("wait 16");
 		Assert.StartsWith("Grandma says: ", GameScene.Text("mayorMessageText"));

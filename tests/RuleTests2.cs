@@ -231,6 +231,17 @@ public class RuleTests2
 		OfflineUI offline = GameScene.Find<OfflineUI>();
 		Assert.True(offline.panel.gameObject.activeSelf);
 		Assert.EndsWith(offline.ConvertNumberToNiceNumber(pool, false), offline.offlineGoldAmount.text);
+
+		// Away 20 s from x2 with the bar at half: each level pays the seconds it lasts, at most x2.
+		At(43, () =>
+		{
+			PlayerPrefs.SetString("sysString", DateTime.Now.AddSeconds(-20).ToBinary().ToString());
+			PlayerPrefs.SetInt("ModifierLevel", 9);
+			PlayerPrefs.SetFloat("ModifierValue", 50);
+			PlayerPrefs.SetInt("LevelManagerInitialized", 1);
+		});
+		perSec = GameScene.Find<BuildingManager>().GetTotalSecondValue();
+		Assert.InRange(GameScene.Find<GameManager>().GetIdleGoldPool(), 20 * perSec, 21 * perSec * 2);
 	}
 
 	static bool Buy()
@@ -296,8 +307,10 @@ public class RuleTests2
 			Assert.Equal(gcash + cash, game.GetGCash());
 			Assert.Equal(dollars + game.GetCheerleaderBonus() * bonuses, levels.GetDollars(), 6);
 		}
+		double perSec = GameScene.Find<BuildingManager>().GetTotalSecondValue();
 		GameScene.Press("InApp.PurchasePackage " + (int)MTXBundles.DoubleDollarsID);
 		GameScene.Press("InApp.PurchasePackage " + (int)MTXBundles.DoubleStreetID);
+		Assert.Equal(perSec * 2, GameScene.Find<BuildingManager>().GetTotalSecondValue(), 6);
 		Assert.True(game.IsDoubleDollarsDoubled());
 		Assert.True(game.IsStreetValueDoubled());
 		Assert.False(GameScene.Find<MtxUI>().doubleDollarsButton.interactable);
