@@ -308,7 +308,7 @@ public class EntityManager : GameClass
 		// attempt even if fields are set.
 		if(GetGameManager().GetSaveManager().GetSaveData("Proposed" + identifier + "1") == 999 || GetGameManager().GetSaveManager().GetSaveData("Proposed" + identifier + "2") == 999 || GetGameManager().GetSaveManager().GetSaveData("Proposed" + identifier + "3") == 999)
 		{
-			cantCreateIcon = true;
+			cantCreateIcon = false;
 		}
 		else if(this.proposedEntity1 != null && this.proposedEntity2 != null && this.proposedEntity3 != null)
 		{

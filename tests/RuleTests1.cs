@@ -221,6 +221,10 @@ public class RuleTests1
 		GameScene.Press("EntitySelectUI.BuildEntitySelectPanels 2");
 		Assert.True(GameScene.Shown("maxPanel"));
 		Assert.Equal("No PEOPLE", GameScene.Text("maxName"));
+		// A third candidate won since: the next start draws three offers again.
+		PlayerPrefs.SetInt(PersonClown.ToString(), 1);
+		GameScene.Restart();
+		Assert.Equal(3, offers().Split(' ').Where(id => id != "999").Distinct().Count());
 	}
 
 	[Fact]
