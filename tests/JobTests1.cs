@@ -153,12 +153,12 @@ public class JobTests1
 	public void Job05_DoubleMode()
 	{
 		Play();
-		bool[] doubled = new bool[6];
-		for (int window = 0; window < doubled.Length; window++)
+		string doubled = "";
+		for (int window = 0; window < 17; window++)
 		{
-			Tap(12);
+			Tap(window == 16 ? 11 : 12);
 			GameScene.Press("wait 2");
-			doubled[window] = GameScene.Shown("builderPanel");
+			doubled += GameScene.Shown("builderPanel") ? "1" : "0";
 			if (window == 0)
 			{
 				double before = Dollars();
@@ -166,7 +166,8 @@ public class JobTests1
 				Assert.Equal(672, Dollars() - before, 3);
 			}
 		}
-		Assert.Equal(new[] { true, true, true, true, false, false }, doubled);
+		// On for four ticks, then 15 ticks of cooldown from the first; 11 taps end it at once.
+		Assert.Equal("1111" + new string('0', 11) + "10", doubled);
 	}
 
 	[Fact]
@@ -218,6 +219,8 @@ public class JobTests1
 		GameScene.Press("wait 2");
 		Assert.Equal("2", GameScene.Text("levelText2"));
 		Assert.Equal(Dollar + "452 tap", GameScene.Text("text1"));
+		// Level 3 per second: (2000 x 10 x 1.25^2 + 2000 x 8) x 6 x 1.05 / 100, times x1.6.
+		Assert.Equal(Dollar + "4,763 sec", GameScene.Text("text2"));
 	}
 
 	[Fact]

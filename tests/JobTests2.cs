@@ -185,6 +185,8 @@ public class JobTests2
 		Assert.Equal("<color=#87CEEB>Uncommon</color>", GameScene.Text("rarity"));
 		Assert.Equal("claim", GameScene.Text("again"));
 		Assert.Equal("6/7", GameScene.Text("numberOfVehiclesUnlocked"));
+		Assert.Contains(EntityID.VehicleAlienVan, GameScene.Find<VehicleManager>().possibleEntities.Select(e => e.entityID));
+		Assert.DoesNotContain(EntityID.VehicleAlienVan, GameScene.Find<PrizeManager>().prizeList.Select(e => e.entityID));
 		Press("PrizeManager.GetNewPrize");
 		Assert.Equal("Win Prizes", GameScene.Text("entityName"));
 
@@ -303,6 +305,7 @@ public class JobTests2
 		Assert.False(Of("RateUI", "panel").activeInHierarchy);
 		Assert.Contains("Analytics event: ShowRatingPanel", Press(buy));
 		Assert.True(Of("RateUI", "panel").activeInHierarchy);
+		Assert.Equal(0, PlayerPrefs.GetInt("RateStep"));
 		string log = Press("GameManager.RateGame");
 		Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=com.dravatro.clickertown", log);
 		Assert.Contains("Analytics event: PressedRate", log);
