@@ -154,20 +154,21 @@ public class JobTests1
 	{
 		Play();
 		string doubled = "";
-		for (int window = 0; window < 17; window++)
+		for (int window = 0; window < 18; window++)
 		{
-			Tap(window == 16 ? 11 : 12);
+			Tap(window == 0 || window == 17 ? 11 : 12);
 			GameScene.Press("wait 2");
 			doubled += GameScene.Shown("builderPanel") ? "1" : "0";
-			if (window == 0)
+			if (window == 1)
 			{
 				double before = Dollars();
 				Tap(1);
 				Assert.Equal(672, Dollars() - before, 3);
 			}
 		}
-		// On for four ticks, then 15 ticks of cooldown from the first; 11 taps end it at once.
-		Assert.Equal("1111" + new string('0', 11) + "10", doubled);
+		// 11 taps do not start it; on for four ticks, then 15 ticks of cooldown from the first; 11
+		// taps end it at once.
+		Assert.Equal("01111" + new string('0', 11) + "10", doubled);
 	}
 
 	[Fact]

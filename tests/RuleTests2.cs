@@ -109,7 +109,8 @@ public class RuleTests2
 		double pool = GameScene.Find<GameManager>().GetIdleGoldPool();
 		Assert.InRange(pool, 1000000 + 3600 * perSec, 1000000 + 3610 * perSec);
 
-		// Away 20 s from x2 with the bar at half: each level pays the seconds it lasts, at most x2.
+		// Away 20 s from x2 with the bar at half: each level pays the seconds it lasts, about 8 s at
+		// x2, then x1.8 for the rest.
 		At(43, () =>
 		{
 			PlayerPrefs.SetString("sysString", DateTime.Now.AddSeconds(-20).ToBinary().ToString());
@@ -118,7 +119,7 @@ public class RuleTests2
 			PlayerPrefs.SetInt("LevelManagerInitialized", 1);
 		});
 		perSec = GameScene.Find<BuildingManager>().GetTotalSecondValue();
-		Assert.InRange(GameScene.Find<GameManager>().GetIdleGoldPool(), 20 * perSec, 21 * perSec * 2);
+		Assert.InRange(GameScene.Find<GameManager>().GetIdleGoldPool(), 20 * perSec * 1.8, 20 * perSec * 1.95);
 	}
 
 	[Fact]
