@@ -334,11 +334,6 @@ namespace UnityEngine
 			return gameObject.GetComponent<T>();
 		}
 
-		public Component GetComponent(Type type)
-		{
-			return gameObject.GetComponent(type);
-		}
-
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : class
 		{
 			return gameObject.GetComponentsInChildren<T>(includeInactive);
@@ -510,11 +505,6 @@ namespace UnityEngine
 					Advance(coroutine);
 			}
 		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
-		}
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
@@ -632,13 +622,6 @@ namespace UnityEngine
 				obj.DestroyNow();
 			toDestroy.Clear();
 			Input.EndFrame();
-		}
-
-		public static void Run(float seconds)
-		{
-			float end = Time.time + seconds - 0.0001f;
-			while (Time.time < end)
-				Step();
 		}
 
 		public static void Pause(bool paused)

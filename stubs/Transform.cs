@@ -109,11 +109,6 @@ namespace UnityEngine
 			rotation = Quaternion.LookRotation(worldPosition - position, Vector3.up);
 		}
 
-		public void LookAt(Transform target)
-		{
-			LookAt(target.position);
-		}
-
 		internal void CopyFrom(Transform other)
 		{
 			gameObject = other.gameObject;
