@@ -426,11 +426,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			Coroutine coroutine = new Coroutine();
-			coroutine.stack.Push(routine);
-			coroutines.Add(coroutine);
-			Advance(coroutine);
-			return coroutine;
+			return Begin(routine, null);
 		}
 
 		public Coroutine StartCoroutine(string methodName)
@@ -438,7 +434,11 @@ namespace UnityEngine
 			MethodInfo method = null;
 			for (Type type = GetType(); method == null && type != null; type = type.BaseType)
 				method = type.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-			IEnumerator routine = (IEnumerator)method.Invoke(this, null);
+			return Begin((IEnumerator)method.Invoke(this, null), methodName);
+		}
+
+		Coroutine Begin(IEnumerator routine, string methodName)
+		{
 			Coroutine coroutine = new Coroutine { methodName = methodName };
 			coroutine.stack.Push(routine);
 			coroutines.Add(coroutine);
