@@ -132,8 +132,8 @@ public static class Host
 	}
 
 	/// <summary>
-	/// The screen: the camera, the world's entities with their x, every active text and button,
-	/// and what GUI drew in the last frame.
+	/// The screen: the camera, the world's entities with their x, every active text, button,
+	/// panel and image with a sprite, and what GUI drew in the last frame.
 	/// </summary>
 	static void Show(TextWriter output)
 	{
@@ -146,6 +146,10 @@ public static class Host
 			output.WriteLine("text " + text.name + ": " + text.text.Replace("\n", "\\n"));
 		foreach (Button button in active.Select(o => o.GetComponent<Button>()).Where(b => b != null))
 			output.WriteLine("button " + button.name + (button.interactable ? "" : " (not interactable)"));
+		foreach (GameObject panel in active.Where(o => o.name.IndexOf("panel", StringComparison.OrdinalIgnoreCase) >= 0))
+			output.WriteLine("panel " + panel.name + (panel.transform.parent != null ? " in " + panel.transform.parent.name : ""));
+		foreach (Image image in active.Select(o => o.GetComponent<Image>()).Where(i => i != null && i.sprite != null))
+			output.WriteLine("image " + image.name + ": " + image.sprite.name);
 		foreach (GUI.Drawn drawn in GUI.drawn)
 			output.WriteLine("gui " + drawn.rect + (drawn.texture != null ? " texture " + drawn.texture : "") + (drawn.text != null ? " text " + drawn.text : ""));
 	}

@@ -135,7 +135,9 @@ public static class MainScene
 				field.SetValue(script, Array.CreateInstance(type.GetElementType(), 0));
 			else if (parts.Contains(type))
 			{
-				GameObject child = Make(field.Name, parent);
+				// The max panel's texts sit in it.
+				Transform under = script is EntitySelectUI select && (field.Name == "maxName" || field.Name == "maxDesc") ? select.maxPanel : parent;
+				GameObject child = Make(field.Name, under);
 				if (field.Name.IndexOf("panel", StringComparison.OrdinalIgnoreCase) >= 0)
 					child.SetActive(false);
 				if (type == typeof(RectTransform))
@@ -174,7 +176,7 @@ public static class MainScene
 		entity.entityID = id;
 		entity.entityName = name;
 		entity.entityNamePlural = name + "s";
-		entity.entityDesc = "The " + name + ".";
+		entity.entityDesc = name + ".";
 		entity.entityClass = entityClass;
 		entity.entityCostModifier = cost;
 		entity.holder = gameObject.transform.GetChild(0);

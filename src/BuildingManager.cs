@@ -90,7 +90,7 @@ public class BuildingManager : EntityManager
         startingTownHall.SetEntityNumber(placedEntities.Count);
         startingTownHall.SaveEntity();
 
-        initialBuilding.SaveSpecificEntity(2);
+        if (GetSaveManager().GetSaveData(identifier + 2 + "ID") == 0) initialBuilding.SaveSpecificEntity(2);
         InitializeManager();
         UpdateActiveBuilding();
     }

@@ -230,6 +230,7 @@ public class JobTests1
 		Play(() => PlayerPrefs.SetString("Dollars", "6000"));
 		GameScene.Press("EntitySelectUI.BuildEntitySelectPanels 1");
 		Assert.Equal(new[] { "Duplex", "Mall", "Drug Store" }, Enumerable.Range(1, 3).Select(i => Offer(i, "entityName")));
+		Assert.False(GameScene.Shown("maxName"));
 		Assert.EndsWith("Double surrounding building's <color=#00ff00ff>$</color>", Offer(1, "entityText"));
 		Assert.Equal(Dollar + "5,796", Offer(1, "entityCost"));
 		Assert.Equal("<color=#00ff00ff>Purchase</color>", Offer(1, "entityAvailable"));
@@ -254,6 +255,7 @@ public class JobTests1
 		Assert.True(GameScene.Shown("maxPanel"));
 		Assert.False(GameScene.Shown("threePanels"));
 		Assert.Equal("10/10", GameScene.Text("currentAmountAmount"));
+		Assert.Equal("MAX BUILDINGS", GameScene.Text("maxName"));
 	}
 
 	[Fact]

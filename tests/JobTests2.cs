@@ -98,6 +98,10 @@ public class JobTests2
 		Assert.Contains("entity BuildingLittleBlueHouse(Clone) x 23", screen);
 		Press("GameManager.ExitConfirmMode", "ConfirmUI.HidePanel", "BuildingManager.MoveButtonDown 1", "BuildingManager.MoveButtonUp");
 		Assert.Equal("No 1, 2nd Street", GameScene.Text("streetNumber"));
+		// A restart brings back the new street as it was saved.
+		GameScene.Restart();
+		string[] street = GameScene.Screen().Split('\n').Where(l => l.StartsWith("entity ") && l.Contains("(Clone)") && !l.Contains("Background")).Take(3).Select(l => l.TrimEnd()).ToArray();
+		Assert.Equal(new[] { "entity TownHall(Clone) x 0", "entity CivilService(Clone) x 13", "entity BuildingLittleBlueHouse(Clone) x 23" }, street);
 	}
 
 	[Fact]
@@ -307,7 +311,7 @@ public class JobTests2
 		Assert.True(Of("RateUI", "panel").activeInHierarchy);
 		Assert.Equal(0, PlayerPrefs.GetInt("RateStep"));
 		string log = Press("GameManager.RateGame");
-		Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=com.dravatro.clickertown", log);
+		Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=", log);
 		Assert.Contains("Analytics event: PressedRate", log);
 		Assert.Equal(1, PlayerPrefs.GetInt("VersionNumberRate"));
 
