@@ -358,7 +358,7 @@ public class BuildingEntity : GameEntity
                 currentText = string.Empty;
             }
         }
-        else if ((tapAmount == 0 || perSecAmount == 0))
+        else if ((tapAmount != 0 && perSecAmount == 0) || (tapAmount == 0 && perSecAmount != 0))
         {
             if (bonusAmount.Length > 1)
             {

@@ -148,6 +148,7 @@ public class GameManager : GameClass
 			GetLevelManager().SaveModififerLevel();
 
 			GetSaveManager().SaveDataDouble("IdleGoldPool",GetIdleGoldPool() + dollarsToEarn);
+			GetSaveManager().SaveDataString("sysString",currentDate.ToBinary().ToString());
 			
 
 		}	

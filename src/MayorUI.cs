@@ -98,7 +98,7 @@ public class MayorUI : GameClass
 
             startButton.interactable = false;
 
-            if (activeMayorEntity.IsEntityUnlocked() == false)
+            if (activeMayorEntity.IsEntityUnlocked() == false && (activeMayorEntity.patriotism || activeMayorEntity.prize))
             {
                 if (activeMayorEntity.patriotism)
                 {

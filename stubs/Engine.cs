@@ -385,15 +385,19 @@ namespace UnityEngine
 			get { return !destroyed && isEnabled && gameObject.activeInHierarchy; }
 		}
 
+		// As an object starts, Unity sends the resume notice, OnApplicationPause(false), after Awake.
 		internal void Wake()
 		{
-			if (!awoken)
+			bool first = !awoken;
+			if (first)
 			{
 				awoken = true;
 				SendMessage("Awake");
 			}
 			if (isEnabled && !destroyed && gameObject.activeInHierarchy)
 				SendMessage("OnEnable");
+			if (first && !destroyed)
+				SendMessage("OnApplicationPause", false);
 		}
 	}
 
