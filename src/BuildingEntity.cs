@@ -43,11 +43,9 @@ public class BuildingEntity : GameEntity
 
     void Start()
     {
-        bool temp = true;
-
         // Only tappable buildings that earn per second start the per-second loop; the loop then
         // re-arms itself every second.
-        if (tappable == temp && perSecAmount > 0)
+        if (tappable && perSecAmount > 0)
         {
             StartCoroutine(PerSecond());
         }
@@ -70,12 +68,12 @@ public class BuildingEntity : GameEntity
     /// </summary>
     public double GetUpgradeCost()
     {
-        double temp = 20;
+        double baseCost = 20;
 
-        temp *= GetModifier(entityNumber, 10);
-        temp *= (0.5f + (entityCostModifier / 2));
+        baseCost *= GetModifier(entityNumber, 10);
+        baseCost *= (0.5f + (entityCostModifier / 2));
 
-        double value = temp * GetModifier(GetLevel() +1, 2.3f);
+        double value = baseCost * GetModifier(GetLevel() +1, 2.3f);
         
         value += (GetCost(entityNumber) / 20);
 
@@ -90,36 +88,36 @@ public class BuildingEntity : GameEntity
     {
         double mod = GetModifier(level, 1.3f);
 
-        double temp = tapAmount * GetModifier(numberToCheck, 10) * mod;
+        double tapValue = tapAmount * GetModifier(numberToCheck, 10) * mod;
 
-        temp += (tapAmount * GetModifier(numberToCheck, 10));
+        tapValue += (tapAmount * GetModifier(numberToCheck, 10));
 
         // These percentages multiply together rather than add, so 50% and 50% give x2.25, not x2.
-        temp *= 1 + (GetLevelManager().GetBuildingSpecificBonus(entityID) / 100);
-        temp *= 1 + (GetLevelManager().GetTotalStatBonus(entityClass) / 100);
-        temp *= 1 + (GetLevelManager().GetTotalHappiness() / 100);
-        temp *= 1 + (GetLevelManager().GetTapModifier() / 100);
-        temp *= 1 + (GetLevelManager().GetTotalBonusTapValue() / 100);
+        tapValue *= 1 + (GetLevelManager().GetBuildingSpecificBonus(entityID) / 100);
+        tapValue *= 1 + (GetLevelManager().GetTotalStatBonus(entityClass) / 100);
+        tapValue *= 1 + (GetLevelManager().GetTotalHappiness() / 100);
+        tapValue *= 1 + (GetLevelManager().GetTapModifier() / 100);
+        tapValue *= 1 + (GetLevelManager().GetTotalBonusTapValue() / 100);
 
-        temp /= 100;
+        tapValue /= 100;
 
         // The tutorial, neighbour and double-dollars doublings stack, up to x8 in total.
         if (GetTutorialManager().TutorialBoost())
         {
-            temp *= 2;
+            tapValue *= 2;
         }
 
         if (ShouldDoubleBonus())
         {
-            temp *= 2;
+            tapValue *= 2;
         }
 
         if(GetGameManager().IsDoubleDollarsDoubled())
         {
-            temp *= 2;
+            tapValue *= 2;
         }
 
-        return temp;
+        return tapValue;
     }
 
     /// <summary>
@@ -130,36 +128,36 @@ public class BuildingEntity : GameEntity
     {
         double mod = GetModifier(level, 1.25f);
 
-        double temp = perSecAmount * GetModifier(numberToCheck, 10) * mod;
+        double perSecValue = perSecAmount * GetModifier(numberToCheck, 10) * mod;
 
-        temp += (perSecAmount * GetModifier(numberToCheck, 8));
+        perSecValue += (perSecAmount * GetModifier(numberToCheck, 8));
 
-        temp *= 6;
+        perSecValue *= 6;
 
-        temp *= 1 + (GetLevelManager().GetBuildingSpecificBonus(entityID) / 100);
-        temp *= 1 + (GetLevelManager().GetTotalStatBonus(entityClass) / 100);
-        temp *= 1 + (GetLevelManager().GetTotalHappiness() / 100);
-        temp *= 1 + (GetLevelManager().GetPerSecModifier() / 100);
-        temp *= 1 + (GetLevelManager().GetTotalBonusPerSecValue() / 100);
+        perSecValue *= 1 + (GetLevelManager().GetBuildingSpecificBonus(entityID) / 100);
+        perSecValue *= 1 + (GetLevelManager().GetTotalStatBonus(entityClass) / 100);
+        perSecValue *= 1 + (GetLevelManager().GetTotalHappiness() / 100);
+        perSecValue *= 1 + (GetLevelManager().GetPerSecModifier() / 100);
+        perSecValue *= 1 + (GetLevelManager().GetTotalBonusPerSecValue() / 100);
 
-        temp /= 100;
+        perSecValue /= 100;
 
         if(GetTutorialManager().TutorialBoost())
         {
-            temp *= 2;
+            perSecValue *= 2;
         }
 
         if (ShouldDoubleBonus())
         {
-            temp *= 2;
+            perSecValue *= 2;
         }
 
         if (GetGameManager().IsDoubleDollarsDoubled())
         {
-            temp *= 2;
+            perSecValue *= 2;
         }
 
-        return temp;
+        return perSecValue;
     }
 
     public double GetTapAmount()
@@ -425,14 +423,14 @@ public class BuildingEntity : GameEntity
 
         double tapValueDouble = GetTapAmount();
         // Text size codes are 2 for a tap and 3 for a doubled tap; PerSecond uses 1 and 4.
-        int biggerText = 2;
+        int textType = 2;
 
         tapValueDouble *= GetLevelManager().GetCurrentGameModifier().GetCurrentMultiplier();
 
         if(GetLevelManager().IsInDoubleMode())
         {
             tapValueDouble *= 2;
-            biggerText = 3;
+            textType = 3;
         }
 
         GetLevelManager().AddDollars(tapValueDouble);
@@ -441,7 +439,7 @@ public class BuildingEntity : GameEntity
         GetLevelManager().UpdateGameModifier();
 
         string tapValueString = ConvertNumberToNiceNumber(tapValueDouble);
-        GetUIManager().coreUI.SpawnTapText(tapValueString, biggerText);
+        GetUIManager().coreUI.SpawnTapText(tapValueString, textType);
     }
 
     private void ShrinkBuilding()
@@ -466,14 +464,14 @@ public class BuildingEntity : GameEntity
             }
 
             double newSecAmount = GetPerSecAmount();
-            int bigText = 1;
+            int textType = 1;
 
             newSecAmount *= GetLevelManager().GetCurrentGameModifier().GetCurrentMultiplier();
 
             if (GetLevelManager().IsInDoubleMode())
             {
                 newSecAmount *= 2;
-                bigText = 4;
+                textType = 4;
             }
 
             GetLevelManager().AddDollars(newSecAmount);
@@ -485,7 +483,7 @@ public class BuildingEntity : GameEntity
                 if(GetActiveBuilding().GetInstanceID() == this.GetInstanceID())
                 {
                     string secondValueString = ConvertNumberToNiceNumber(newSecAmount);
-                    GetUIManager().coreUI.SpawnTapText(secondValueString, bigText);
+                    GetUIManager().coreUI.SpawnTapText(secondValueString, textType);
                 }
 
             }
@@ -496,11 +494,9 @@ public class BuildingEntity : GameEntity
 
     private void LateUpdate()
     {
-        bool temp = true;
-
         // The upgrade pop (grow to 1.2, then back to 1) takes priority over the tap squash, which
         // shrinks to targetScale then grows back.
-        if (upgradeGrowing == temp || upgradeShrinking == temp)
+        if (upgradeGrowing || upgradeShrinking)
         {
             if (upgradeGrowing)
             {

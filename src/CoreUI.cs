@@ -34,8 +34,8 @@ public class CoreUI : GameClass
     private bool upgradePanelOpen;
     public RectTransform progressBar;
     private float percentageModifier;
-    private float smallPercentageModifier;
-    private float medpercentageModifier;
+    private float proposedBarWidth;
+    private float upgradeBarWidth;
     public Transform leftArrowButton;
     public Transform rightArrowButton;
     public Transform multiplierPanel;
@@ -162,18 +162,17 @@ public class CoreUI : GameClass
         dollarsPerSec.text = "<color=#00ff00ff>$ </color>" + ConvertNumberToNiceNumber(amount, false) + " p/s";
         dollarsPerSec2.text = "<color=#00ff00ff>$ </color>" + ConvertNumberToNiceNumber(amount, false) + " p/s";
     }
-    public void SpawnPeopleText(string tapTextAmount, GameEntity person)
+    public void SpawnPeopleText(string chatter, GameEntity person)
     {
-        GameObject tapTextClone = null;
-        tapTextClone = Instantiate(peopleText.gameObject) as GameObject;
-        MoveText tapTextObject = tapTextClone.GetComponent<MoveText>();
+        GameObject peopleTextClone = Instantiate(peopleText.gameObject) as GameObject;
+        MoveText peopleTextObject = peopleTextClone.GetComponent<MoveText>();
         // The counter rises with every floating text spawned, so each one gets a higher order than
         // the last.
         order += 1;
-        tapTextObject.ChangeTextValue(tapTextAmount, order);
-        tapTextObject.attachedEntity = person;
+        peopleTextObject.ChangeTextValue(chatter, order);
+        peopleTextObject.attachedEntity = person;
         // The text is placed 3 units above the person it belongs to.
-        tapTextObject.transform.localPosition = new Vector3(person.transform.position.x, person.transform.position.y + 3, person.transform.position.z);
+        peopleTextObject.transform.localPosition = new Vector3(person.transform.position.x, person.transform.position.y + 3, person.transform.position.z);
     }
     public void SpawnTapText(string tapTextAmount, int textType)
     {
@@ -200,7 +199,7 @@ public class CoreUI : GameClass
         order += 1;
         tapTextObject.ChangeTextValue(tapTextAmount, order);
         // The text is placed at the active building's x, at a fixed height and depth.
-        tapTextObject.transform.localPosition = new Vector3(0 + GetActiveBuilding().transform.position.x, 4, -17);
+        tapTextObject.transform.localPosition = new Vector3(GetActiveBuilding().transform.position.x, 4, -17);
     }
     public void SpawnLevelText(string levelUpText)
     {
@@ -208,7 +207,7 @@ public class CoreUI : GameClass
         MoveText tapTextObject = tapTextClone.GetComponent<MoveText>();
         order += 1;
         tapTextObject.ChangeTextValue(levelUpText, order);
-        tapTextObject.transform.localPosition = new Vector3(0 + GetActiveBuilding().transform.position.x, 4, -17);
+        tapTextObject.transform.localPosition = new Vector3(GetActiveBuilding().transform.position.x, 4, -17);
     }
     public void CloseAllPanels()
     {
@@ -275,11 +274,11 @@ public class CoreUI : GameClass
         percentageModifier = progressBar.sizeDelta.x / 100;
         // Unlike percentageModifier, this keeps the whole width rather than a per-percent step,
         // because GetProposedPercentage multiplies it by a 0 to 1 ratio.
-        smallPercentageModifier = peopleProgressBar1.sizeDelta.x;
+        proposedBarWidth = peopleProgressBar1.sizeDelta.x;
         // These widths are read from the scene before any bar is resized.
         // UpdateMultiplierProgressBar must therefore run after these lines, or the bars would get
         // zero width.
-        medpercentageModifier = buildingUpgradeProgressBar.sizeDelta.x;
+        upgradeBarWidth = buildingUpgradeProgressBar.sizeDelta.x;
         // The handlers are subscribed before the initial refresh calls below, so every later
         // change also redraws the texts.
         GetLevelManager().updateDollars += new LevelManager.UpdateDollars(UpdateDollars);
@@ -460,7 +459,7 @@ public class CoreUI : GameClass
         // hall slot it decides again, and in the other special states the arrow is hidden.
         if (!InMode())
         {
-            if (GetTutorialManager().ShowShowRightArrow())
+            if (GetTutorialManager().CanShowRightArrow())
             {
                 rightArrowButton.gameObject.SetActive(true);
             }
@@ -487,7 +486,7 @@ public class CoreUI : GameClass
         }
         else if(GetBuildingManager().IsTownHallSlot())
         {
-            if (GetTutorialManager().ShowShowRightArrow())
+            if (GetTutorialManager().CanShowRightArrow())
             {
                 rightArrowButton.gameObject.SetActive(true);
             }
@@ -547,8 +546,6 @@ public class CoreUI : GameClass
     }
     public void UpdatePanel()
     {
-        // Compared against the mode queries below, so each branch runs only when that mode is on.
-        bool on = true;
         bool showTitle = false;
         bool showUpgrade = false;
         multiplierPanel.gameObject.SetActive(true);
@@ -563,7 +560,7 @@ public class CoreUI : GameClass
         }
         // Cheerleader countdown takes priority over double mode. Both are ignored during the
         // tutorial, where the mayor is shown instead.
-        if (GetGameManager().IsInCheerleaderCountdownMode() == on && 
+        if (GetGameManager().IsInCheerleaderCountdownMode() && 
             !GetTutorialManager().IsInTutorialMode())
         {
             mayorHolder.gameObject.SetActive(false);
@@ -571,7 +568,7 @@ public class CoreUI : GameClass
             builderPanel.gameObject.SetActive(false);
             cheerleaderCountdown.text = GetGameManager().GetCheerleaderCountdownText();
         }
-        else if(GetLevelManager().IsInDoubleMode() == on && !GetTutorialManager().IsInTutorialMode())
+        else if(GetLevelManager().IsInDoubleMode() && !GetTutorialManager().IsInTutorialMode())
         {
             mayorHolder.gameObject.SetActive(false);
             cheerleaderPanel.gameObject.SetActive(false);
@@ -865,11 +862,11 @@ public class CoreUI : GameClass
 	{
         if(GetLevelManager().GetDollars() / newCost >= 1)
         {
-            return smallPercentageModifier;
+            return proposedBarWidth;
         }
 		else
 		{
-            return (float)(smallPercentageModifier * (GetLevelManager().GetDollars() / newCost));
+            return (float)(proposedBarWidth * (GetLevelManager().GetDollars() / newCost));
 		}
 	}
     /// <summary>
@@ -879,11 +876,11 @@ public class CoreUI : GameClass
     {
         if (GetLevelManager().GetDollars() / newCost >= 1)
         {
-            return medpercentageModifier;
+            return upgradeBarWidth;
         }
         else
         {
-            return (float)(medpercentageModifier * (GetLevelManager().GetDollars() / newCost));
+            return (float)(upgradeBarWidth * (GetLevelManager().GetDollars() / newCost));
         }
     }
     private void UpdateMultiplierProgressBar()

@@ -30,9 +30,8 @@ public class EntitySelectUI : GameClass
 
 	public void BuildEntitySelectPanels(int entityType)
 	{
-		bool boolToUse = true;
 		bool isMaxed = false;
-		if(entityType == 1)
+		if(entityType == (int)EntityType.Building)
 		{
 			if(GetBuildingManager().proposedEntity1 != null)
 			{
@@ -60,7 +59,7 @@ public class EntitySelectUI : GameClass
 				maxName.text = "MAX BUILDINGS";
 				// The "finish your street" text needs both the current limit reached and no
 				// further limit upgrades left.
-				if(GetBuildingManager().IsMaxNumberOfEntities() == boolToUse && GetBuildingManager().IsMaxMaxed() == boolToUse)
+				if(GetBuildingManager().IsMaxNumberOfEntities() && GetBuildingManager().IsMaxMaxed())
 				{
 					maxDesc.text = "YOU CAN'T BUILD ANY MORE BUILDINGS. WHY NOT FINISH YOUR STREET?";
 				}
@@ -73,7 +72,7 @@ public class EntitySelectUI : GameClass
 			// Buildings show one less than the placed count, unlike people and vehicles.
 			currentAmountAmount.text = (GetBuildingManager().GetTotalPlacedCount() -1) + "/" + GetBuildingManager().GetMaxNumberOfEntities();
 		}
-		else if(entityType == 2)
+		else if(entityType == (int)EntityType.Person)
 		{
 			if(GetPersonManager().proposedEntity1 != null)
 			{
@@ -97,7 +96,7 @@ public class EntitySelectUI : GameClass
 			{
 				isMaxed = GetPersonManager().IsMaxNumberOfEntities();
 				maxName.text = "MAX PEOPLE";
-				if(GetPersonManager().IsMaxNumberOfEntities() == boolToUse && GetPersonManager().IsMaxMaxed() == boolToUse)
+				if(GetPersonManager().IsMaxNumberOfEntities() && GetPersonManager().IsMaxMaxed())
 				{
 					maxDesc.text = "YOU CAN'T HAVE ANY MORE PEOPLE. WHY NOT FINISH YOUR STREET?";
 				}
@@ -109,7 +108,7 @@ public class EntitySelectUI : GameClass
 			currentAmountText.text = "Person Count";
 			currentAmountAmount.text = GetPersonManager().GetTotalPlacedCount() + "/" + GetPersonManager().GetMaxNumberOfEntities();
 		}
-		else if(entityType == 3)
+		else if(entityType == (int)EntityType.Vehicle)
 		{
 			if(GetVehicleManager().proposedEntity1 != null)
 			{
@@ -133,7 +132,7 @@ public class EntitySelectUI : GameClass
 			{
 				isMaxed = GetVehicleManager().IsMaxNumberOfEntities();
 				maxName.text = "MAX VEHICLES";
-				if(GetVehicleManager().IsMaxNumberOfEntities() == boolToUse && GetVehicleManager().IsMaxMaxed() == boolToUse)
+				if(GetVehicleManager().IsMaxNumberOfEntities() && GetVehicleManager().IsMaxMaxed())
 				{
 					maxDesc.text = "YOU CAN'T HAVE ANY MORE VEHICLES. WHY NOT FINISH YOUR STREET?";
 				}

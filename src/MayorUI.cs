@@ -41,8 +41,6 @@ public class MayorUI : GameClass
     /// </summary>
     public void UpdatePanel()
     {
-        bool buyEntity = true;
-
         MayorEntity activeMayorEntity = GetMayorManager().GetAllMayorEntity();
         mayorName.text = activeMayorEntity.GetEntityName();
         mayorDesc.text = activeMayorEntity.GetEntityDesc();
@@ -58,7 +56,7 @@ public class MayorUI : GameClass
             costHolder.gameObject.SetActive(false);
             // A single & evaluates both sides. This branch is true for cash mayors that are still
             // locked.
-            if (activeMayorEntity.costsCash == buyEntity & !activeMayorEntity.IsEntityUnlocked())
+            if (activeMayorEntity.costsCash & !activeMayorEntity.IsEntityUnlocked())
             {
                 startText.gameObject.SetActive(false);
                 costHolder.gameObject.SetActive(true);

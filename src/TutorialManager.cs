@@ -90,11 +90,11 @@ public class TutorialManager : GameClass {
 	public bool CanEnterTownHall() {if(GetTutorialStep() >= 20) return true;return false;} // ends CanEnterTownHall
 	public bool CanShowBuildPanel() {if(GetTutorialStep() == 12) return true;return false;} // ends CanShowBuildPanel
 	
-	public bool ShowShowRightArrow() {
+	public bool CanShowRightArrow() {
 		if(PinToTownHall()) return false;
 		if(GetTutorialStep() >= 11) return true;
 		return false;
-	} // ends ShowShowRightArrow
+	} // ends CanShowRightArrow
 	
 	public bool TutorialBoost() {
 		if(GetTutorialStep() >= 42) return false;
