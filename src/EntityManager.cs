@@ -314,15 +314,15 @@ public class EntityManager : GameClass
 		{
 			return;
 		}
-		List<GameEntity> tempList = CreateModifiedList(possibleEntities);
-		GameEntity proposedEntity1 = GetRandomGameEntity(tempList);
+		List<GameEntity> candidates = CreateModifiedList(possibleEntities);
+		GameEntity proposedEntity1 = GetRandomGameEntity(candidates);
 		// Removing each pick keeps the three offers distinct; with fewer than three candidates a
 		// later pick is null.
-		tempList.Remove(proposedEntity1);
-		GameEntity proposedEntity2 = GetRandomGameEntity(tempList);
-		tempList.Remove(proposedEntity2);
-		GameEntity proposedEntity3 = GetRandomGameEntity(tempList);
-		tempList.Remove(proposedEntity3);
+		candidates.Remove(proposedEntity1);
+		GameEntity proposedEntity2 = GetRandomGameEntity(candidates);
+		candidates.Remove(proposedEntity2);
+		GameEntity proposedEntity3 = GetRandomGameEntity(candidates);
+		candidates.Remove(proposedEntity3);
 		List<GameEntity> listToCheck = new List<GameEntity>();
 		listToCheck.Add(proposedEntity1);
 		listToCheck.Add(proposedEntity2);

@@ -188,79 +188,79 @@ public class GameEntity : GameClass {
     }
 
     public float GetBonusHappiness () {
-        float returnInt = 0;
+        float total = 0;
         if (bonusType.Length > 0) {
             for (int x = 0; x < bonusType.Length; x++) {
                 if (bonusType[x] == BonusType.Happiness) {
-                    returnInt += bonusAmount[x];
+                    total += bonusAmount[x];
                 }
             }
         }
-        return returnInt;
+        return total;
     }
 
     public float GetBonusPerSecValue() {
-        float returnInt = 0;
+        float total = 0;
         if (bonusType.Length > 0) {
             for (int x = 0; x < bonusType.Length; x++) {
                 if (bonusType[x] == BonusType.PerSecBonus) {
                     // The cast drops the fraction of each amount, so 2.9 counts as 2 here, while
                     // happiness and stat bonuses keep their fractions.
-                    returnInt += (int) bonusAmount[x];
+                    total += (int) bonusAmount[x];
                 }
             }
         }
-        return returnInt;
+        return total;
     }
 
     public float GetBonusTapValue() {
-        float returnInt = 0;
+        float total = 0;
         if (bonusType.Length > 0) {
             for (int x = 0; x < bonusType.Length; x++) {
                 if (bonusType[x] == BonusType.TapBonus) {
-                    returnInt += (int) bonusAmount[x];
+                    total += (int) bonusAmount[x];
                 }
             }
         }
-        return returnInt;
+        return total;
     }
 
     public float GetBonusStreetValue() {
-        int returnInt = 0;
+        int total = 0;
         if (bonusType.Length > 0) {
             for (int x = 0; x < bonusType.Length; x++) {
                 if (bonusType[x] == BonusType.BonusStreetValue) {
-                    returnInt += (int) bonusAmount[x];
+                    total += (int) bonusAmount[x];
                 }
             }
         }
-        return returnInt;
+        return total;
     }
 
     public int GetBonusFlag() {
-        int returnInt = 0;
+        int total = 0;
         if (bonusType.Length > 0) {
             for (int x = 0; x < bonusType.Length; x++) {
                 if (bonusType[x] == BonusType.BonusFlags) {
-                    returnInt += (int) bonusAmount[x];
+                    total += (int) bonusAmount[x];
                 }
             }
         }
-        return returnInt;
+        return total;
     }
 
     public float GetBonusStatBonus(EntityClass classBonus) {
-        float returnInt = 0;
+        float total = 0;
         if (bonusType.Length > 0) {
             for (int x = 0; x < bonusType.Length; x++) {
                 if (bonusType[x] == BonusType.StatBonus) {
                     if (bonusClass[x] == classBonus) {
-                        returnInt += bonusAmount[x];
+                        total += bonusAmount[x];
                     }
                 }
             }
         }
-        return returnInt;
+        return total;
     }
 
     /// <summary>
@@ -268,71 +268,71 @@ public class GameEntity : GameClass {
     /// entries are added together.
     /// </summary>
     public float GetBuildingSpecficBonus(EntityID buildingType) {
-        float returnInt = 0;
+        float total = 0;
         if (bonusType.Length > 0) {
             for (int x = 0; x < bonusType.Length; x++) {
                 if (bonusType[x] == BonusType.BuildingBonus) {
                     if (bonusEntity[x] == buildingType) {
-                        returnInt += bonusAmount[x];
+                        total += bonusAmount[x];
                     }
                 }
             }
         }
-        return returnInt;
+        return total;
     }
 
     public float GetReduceCostByType(EntityType typeToCheck) {
-        float returnInt = 0;
+        float total = 0;
         if (bonusType.Length > 0) {
             for (int x = 0; x < bonusType.Length; x++) {
                 if (bonusType[x] == BonusType.ReduceCostType ) {
                     if (bonusEntityType[x] == typeToCheck) {
-                        returnInt += bonusAmount[x];
+                        total += bonusAmount[x];
                     }
                 }
             }
         }
-        return returnInt;
+        return total;
     }
 
     public float GetReduceCostByClass(EntityClass classToCheck) {
-        float returnInt = 0;
+        float total = 0;
         if (bonusType.Length > 0) {
             for (int x = 0; x < bonusType.Length; x++) {
                 if (bonusType[x] == BonusType.ReduceCostClass ) {
                     if (bonusClass[x] == classToCheck) {
-                        returnInt += bonusAmount[x];
+                        total += bonusAmount[x];
                     }
                 }
             }
         }
-        return returnInt;
+        return total;
     }
 
     public int GetIncreaseMax(EntityType typeToCheck) {
-        int returnInt = 0;
+        int total = 0;
         if (bonusType.Length > 0) {
             for (int x = 0; x < bonusType.Length; x++) {
                 if (bonusType[x] == BonusType.IncreaseMax ) {
                     if (bonusEntityType[x] == typeToCheck) {
-                        returnInt += (int)bonusAmount[x];
+                        total += (int)bonusAmount[x];
                     }
                 }
             }
         }
-        return returnInt;
+        return total;
     }
 
     public int GetAddCash() {
-        int returnInt = 0;
+        int total = 0;
         if (bonusType.Length > 0) {
             for (int x = 0; x < bonusType.Length; x++) {
                 if (bonusType[x] == BonusType.AddCash) {
-                    returnInt += (int) bonusAmount[x];
+                    total += (int) bonusAmount[x];
                 }
             }
         }
-        return returnInt;
+        return total;
     }
 
     /// <summary>
@@ -340,17 +340,17 @@ public class GameEntity : GameClass {
     /// added.
     /// </summary>
     public float GetIncreaseChance(EntityClass classToCheck) {
-        int returnInt = 0;
+        int total = 0;
         if (bonusType.Length > 0) {
             for (int x = 0; x < bonusType.Length; x++) {
                 if (bonusType[x] == BonusType.IncreaseChance ) {
                     if (bonusClass[x] == classToCheck) {
-                        returnInt += (int)bonusAmount[x];
+                        total += (int)bonusAmount[x];
                     }
                 }
             }
         }
-        return returnInt;
+        return total;
     }
 
     public virtual void UpdateValues() { }

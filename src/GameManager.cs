@@ -12,7 +12,7 @@ public class GameManager : GameClass
     private bool cheerLeaderCountDownMode = false;
     private bool rateMode = false;
     private bool prizeMode = false;
-    private bool confirmerMode = false;
+    private bool confirmMode = false;
 
 	public int versionNumber;
 
@@ -127,8 +127,8 @@ public class GameManager : GameClass
 		
 		if(GetSaveManager().GetSaveDataString("sysString") != string.Empty)
 		{
-			long temp = System.Convert.ToInt64(GetSaveManager().GetSaveDataString("sysString"));
-			System.DateTime oldDate = System.DateTime.FromBinary(temp);
+			long savedTime = System.Convert.ToInt64(GetSaveManager().GetSaveDataString("sysString"));
+			System.DateTime oldDate = System.DateTime.FromBinary(savedTime);
 			
 			System.TimeSpan difference = currentDate.Subtract(oldDate);
 
@@ -226,9 +226,9 @@ public class GameManager : GameClass
 		SaveFlags(flagsToAdd + GetFlags());
 	}
 
-	public void SaveFlags(int flagsToAdd)
+	public void SaveFlags(int flagsToSave)
 	{
-		GetSaveManager().SaveData("Flags",flagsToAdd);
+		GetSaveManager().SaveData("Flags",flagsToSave);
 		
 		if (updateFlags != null) 
 		{
@@ -368,17 +368,17 @@ public class GameManager : GameClass
 
 	public bool IsInConfirmMode()
 	{	
-		return confirmerMode;
+		return confirmMode;
 	}
 
 	public void ExitConfirmMode()
 	{
-		confirmerMode = false;
+		confirmMode = false;
 	}
 
 	public void EnterConfirmMode()
 	{
-		confirmerMode = true;
+		confirmMode = true;
 	}
 
 	public void ResetStreet()

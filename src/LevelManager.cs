@@ -43,14 +43,14 @@ public class LevelManager : GameClass
     /// Money earned since the last CheckDollarsPerSecond tick; shown as the per-second rate and
     /// then reset to zero.
     /// </summary>
-    private double tempDollars;
+    private double dollarsThisSecond;
     private double dollars;
 
     /// <summary>
     /// Taps counted since the last CheckTapsPerSecond tick; reset to zero each tick while double
     /// mode is allowed.
     /// </summary>
-    private int tempTap;
+    private int tapsThisWindow;
     private int tapCoolDown;
 
     /// <summary>
@@ -406,7 +406,7 @@ public class LevelManager : GameClass
     {
         dollars = dollarsToAdd + GetDollars();
         // Also counted toward the per-second display.
-        tempDollars += dollarsToAdd;
+        dollarsThisSecond += dollarsToAdd;
 
         if (updateDollars != null)
         {
@@ -550,7 +550,7 @@ public class LevelManager : GameClass
         StartCoroutine(CheckDollarsPerSecond());
         StartCoroutine(CheckTapsPerSecond());
 
-        GetUIManager().coreUI.UpdateDollarsPerSec(tempDollars);
+        GetUIManager().coreUI.UpdateDollarsPerSec(dollarsThisSecond);
 
         GetBuildingManager().UpdateAllBuildings();
 
@@ -593,7 +593,7 @@ public class LevelManager : GameClass
 
     public void RegisterATap()
     {
-        tempTap++;
+        tapsThisWindow++;
     }
 
     public void TurnDoubleModeOff()
@@ -613,13 +613,13 @@ public class LevelManager : GameClass
         {
             if (GetTutorialManager().CanDoDoubleMode())
             {
-                if (tapCoolDown == 0 && tempTap >= 12)
+                if (tapCoolDown == 0 && tapsThisWindow >= 12)
                 {
                     tapReward = 5;
                     tapCoolDown = 15;
                 }
 
-                if (tempTap < 12)
+                if (tapsThisWindow < 12)
                 {
                     tapReward = 0;
                 }
@@ -636,7 +636,7 @@ public class LevelManager : GameClass
                     tapReward--;
                 }
 
-                tempTap = 0;
+                tapsThisWindow = 0;
             }
 
             GetUIManager().GetCoreUI().UpdatePanel();
@@ -649,8 +649,8 @@ public class LevelManager : GameClass
     {
         yield return new WaitForSeconds(1);
 
-        GetUIManager().coreUI.UpdateDollarsPerSec(tempDollars);
-        tempDollars = 0;
+        GetUIManager().coreUI.UpdateDollarsPerSec(dollarsThisSecond);
+        dollarsThisSecond = 0;
 
         StartCoroutine(CheckDollarsPerSecond());
     }
@@ -721,46 +721,46 @@ public class LevelManager : GameClass
     /// </summary>
     public float GetTotalBonusPerSecValue()
     {
-        float postiveChance = 0f;
+        float total = 0f;
 
-        postiveChance += GetBuildingManager().GetBonusPerSecValue();
-        postiveChance += GetPersonManager().GetBonusPerSecValue();
-        postiveChance += GetVehicleManager().GetBonusPerSecValue();
+        total += GetBuildingManager().GetBonusPerSecValue();
+        total += GetPersonManager().GetBonusPerSecValue();
+        total += GetVehicleManager().GetBonusPerSecValue();
 
-        return postiveChance;
+        return total;
     }
 
     public float GetTotalBonusTapValue()
     {
-        float postiveChance = 0f;
+        float total = 0f;
 
-        postiveChance += GetBuildingManager().GetBonusTapValue();
-        postiveChance += GetPersonManager().GetBonusTapValue();
-        postiveChance += GetVehicleManager().GetBonusTapValue();
+        total += GetBuildingManager().GetBonusTapValue();
+        total += GetPersonManager().GetBonusTapValue();
+        total += GetVehicleManager().GetBonusTapValue();
 
-        return postiveChance;
+        return total;
     }
 
     public int GetTotalBonusFlags()
     {
-        int postiveChance = 0;
+        int total = 0;
 
-        postiveChance += GetBuildingManager().GetBonusFlags();
-        postiveChance += GetPersonManager().GetBonusFlags();
-        postiveChance += GetVehicleManager().GetBonusFlags();
+        total += GetBuildingManager().GetBonusFlags();
+        total += GetPersonManager().GetBonusFlags();
+        total += GetVehicleManager().GetBonusFlags();
 
-        return postiveChance;
+        return total;
     }
 
     public float GetTotalIncreaseChance(EntityClass classToCheck)
     {
-        float postiveChance = 0f;
+        float total = 0f;
 
-        postiveChance += GetBuildingManager().GetIncreaseChance(classToCheck);
-        postiveChance += GetPersonManager().GetIncreaseChance(classToCheck);
-        postiveChance += GetVehicleManager().GetIncreaseChance(classToCheck);
+        total += GetBuildingManager().GetIncreaseChance(classToCheck);
+        total += GetPersonManager().GetIncreaseChance(classToCheck);
+        total += GetVehicleManager().GetIncreaseChance(classToCheck);
 
-        return postiveChance;
+        return total;
     }
 
     public float GetTotalReduceCostByClass(EntityClass classToCheck)
@@ -815,7 +815,7 @@ public class LevelManager : GameClass
     {
         // Adds the permanent per-class boost to the temporary bonuses from placed entities and the
         // mayor.
-        return GetPermanentStatBonus(statBonus) + GetTemporaryStatBonus(statBonus); ;
+        return GetPermanentStatBonus(statBonus) + GetTemporaryStatBonus(statBonus);
     }
 
     public float GetPermanentStatBonus(EntityClass statBonus)

@@ -78,14 +78,14 @@ public class TownHallUI : GameClass {
 
     // HAPPINESS PROGRESS BAR
     public RectTransform happinessProgressBar;
-    float percentageModifier;
+    float happinessBarWidth;
 
     /// <summary>
     /// The bar width set in the editor is taken as the 100% width, so this must be read before
     /// UpdateProgressBar first resizes the bar.
     /// </summary>
     void Start() {
-        percentageModifier = happinessProgressBar.sizeDelta.x;
+        happinessBarWidth = happinessProgressBar.sizeDelta.x;
         UpdateProgressBar();
     }
 
@@ -94,7 +94,7 @@ public class TownHallUI : GameClass {
     /// 150. The height is always reset to 20.
     /// </summary>
     public void UpdateProgressBar() {
-        happinessProgressBar.sizeDelta = new Vector2(GetLevelManager().GetTotalHappiness() / 100.0f * percentageModifier, 20);
+        happinessProgressBar.sizeDelta = new Vector2(GetLevelManager().GetTotalHappiness() / 100.0f * happinessBarWidth, 20);
     }
 
     public void ClosePanel() {
@@ -371,7 +371,7 @@ public class TownHallUI : GameClass {
                 maxModifierCost.text = "NA";
                 maxModifierButton.interactable = false;
             } else {
-                maxModifierCost.text = GetLevelManager().GetMaxModifierCost().ToString("N0"); ;
+                maxModifierCost.text = GetLevelManager().GetMaxModifierCost().ToString("N0");
                 maxModifierButton.interactable = true;
             }
 
