@@ -233,8 +233,8 @@ public class BuildingManager : EntityManager
         {
             // The build site has no entry of its own, so the camera aims one building-width past
             // the last building.
-            BuildingEntity activeBuilding = (BuildingEntity)placedEntities[placedEntities.Count - 1];
-            GetCameraManager().MoveMainCameraX(activeBuilding.transform.position.x + activeBuilding.buildingSize + buildingSite.buildingSize);
+            BuildingEntity lastBuilding = (BuildingEntity)placedEntities[placedEntities.Count - 1];
+            GetCameraManager().MoveMainCameraX(lastBuilding.transform.position.x + lastBuilding.buildingSize + buildingSite.buildingSize);
 
         }
         else

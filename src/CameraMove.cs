@@ -7,23 +7,23 @@ public class CameraMove : GameClass
 {
     public  Camera cameraToMove;
 
-    private const float hortTimeTotal  = 10f;
-    private const float vertiTimeTotal = 12f;
-    private const float hortiModifer   = 0.2f;
-    private const float vertiModifer   = 0.15f;
+    private const float horizontalTimeTotal  = 10f;
+    private const float verticalTimeTotal = 12f;
+    private const float horizontalModifier   = 0.2f;
+    private const float verticalModifier   = 0.15f;
 
     private bool moveLeft;
     private bool moveUp;
-    private float horiTime;
-    private float vertiTime;
+    private float horizontalTime;
+    private float verticalTime;
     private bool zoomIn = false;
 
     void Start()
     {
         // Starting halfway through each cycle keeps the sway centred on the start position, not
         // off to one side.
-        horiTime = hortTimeTotal / 2;
-        vertiTime = vertiTimeTotal / 2;
+        horizontalTime = horizontalTimeTotal / 2;
+        verticalTime = verticalTimeTotal / 2;
     }
 
 
@@ -38,9 +38,9 @@ public class CameraMove : GameClass
         // the street.
         transform.LookAt(transform.position + new Vector3(0, -11, 35));
 
-        if (horiTime <= 0)
+        if (horizontalTime <= 0)
         {
-            horiTime = hortTimeTotal;
+            horizontalTime = horizontalTimeTotal;
 
             if (moveLeft)
             {
@@ -53,21 +53,21 @@ public class CameraMove : GameClass
         }
 
 
-        horiTime -= Time.deltaTime;
+        horizontalTime -= Time.deltaTime;
 
         if (moveLeft)
         {
-            transform.Translate(Vector3.left * hortiModifer * Time.deltaTime);
+            transform.Translate(Vector3.left * horizontalModifier * Time.deltaTime);
         }
         else
         {
-            transform.Translate(Vector3.right * hortiModifer * Time.deltaTime);
+            transform.Translate(Vector3.right * horizontalModifier * Time.deltaTime);
         }
 
 
-        if (vertiTime <= 0)
+        if (verticalTime <= 0)
         {
-            vertiTime = vertiTimeTotal;
+            verticalTime = verticalTimeTotal;
 
             if (moveUp)
             {
@@ -79,15 +79,15 @@ public class CameraMove : GameClass
             }
         }
 
-        vertiTime -= Time.deltaTime;
+        verticalTime -= Time.deltaTime;
 
         if (moveUp)
         {
-            transform.Translate(Vector3.up * vertiModifer * Time.deltaTime);
+            transform.Translate(Vector3.up * verticalModifier * Time.deltaTime);
         }
         else
         {
-            transform.Translate(Vector3.down * vertiModifer * Time.deltaTime);
+            transform.Translate(Vector3.down * verticalModifier * Time.deltaTime);
         }
 
         if (zoomIn)

@@ -23,30 +23,30 @@ public class EntityBuildPanel : GameClass
 		entityImage.texture = GetRenderTexture();
 		entityName.text = activeEntity.GetEntityName();
 		entityText.text = activeEntity.GetEntityText();
-		double entityCostFloat = 0;
+		double entityCostValue = 0;
 		int entityCountNo = 0;
 		switch(newEntity.entityType)
 		{
 		case EntityType.Building:
 			// Cost is priced by how many entities of this type are already placed, matching the
 			// count PlaceEntity uses when it charges.
-			entityCostFloat = activeEntity.GetCost(GetBuildingManager().placedEntities.Count);
+			entityCostValue = activeEntity.GetCost(GetBuildingManager().placedEntities.Count);
 			entityCountNo = GetBuildingManager().CountNumberOfEntities(newEntity);
 			break;
 		case EntityType.Person:
-			entityCostFloat = activeEntity.GetCost(GetPersonManager().placedEntities.Count);
+			entityCostValue = activeEntity.GetCost(GetPersonManager().placedEntities.Count);
 			entityCountNo = GetPersonManager().CountNumberOfEntities(newEntity);
 			break;
 		case EntityType.Vehicle:
-			entityCostFloat = activeEntity.GetCost(GetVehicleManager().placedEntities.Count);
+			entityCostValue = activeEntity.GetCost(GetVehicleManager().placedEntities.Count);
 			entityCountNo = GetVehicleManager().CountNumberOfEntities(newEntity);
 			break;
 		}
-		entityCost.text = "<color=#00ff00ff>$ </color>" + ConvertNumberToNiceNumber(entityCostFloat,false);
+		entityCost.text = "<color=#00ff00ff>$ </color>" + ConvertNumberToNiceNumber(entityCostValue,false);
 		entityIcon.texture = GetLevelManager().GetStatIcon(activeEntity.entityClass);
 		// The test is >=, so a cost exactly equal to the player's dollars shows "Can't afford",
 		// while EntityManager.PlaceEntity still allows that purchase.
-		if(entityCostFloat >= GetLevelManager().GetDollars())
+		if(entityCostValue >= GetLevelManager().GetDollars())
 		{
 			entityAvailable.text = "<color=#ff0000>Can't afford</color>";
 		}
@@ -59,11 +59,7 @@ public class EntityBuildPanel : GameClass
 	
 	private RenderTexture GetRenderTexture()
 	{
-		RenderTexture renderTextureToReturn = null;
-		
-		renderTextureToReturn = GetUIManager().GetEntitySelectUI().GetRenderTexture(activeEntity.entityType,slotNumber);
-		
-		return renderTextureToReturn;
+		return GetUIManager().GetEntitySelectUI().GetRenderTexture(activeEntity.entityType,slotNumber);
 	}
 	
 	/// <summary>

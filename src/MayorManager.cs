@@ -68,10 +68,10 @@ public class MayorManager : GameClass
             Destroy(physicalSlot.transform.GetChild(0).gameObject);
         }
 
-        Transform child2 = Instantiate(activeMayor.transform.GetChild(0), new Vector3(0, 0, 0), Quaternion.identity) as Transform;
-        child2.parent = physicalSlot;
-        child2.localPosition = new Vector3(0, 0, 0);
-        child2.localRotation = Quaternion.identity;
+        Transform mayorModel = Instantiate(activeMayor.transform.GetChild(0), new Vector3(0, 0, 0), Quaternion.identity) as Transform;
+        mayorModel.parent = physicalSlot;
+        mayorModel.localPosition = new Vector3(0, 0, 0);
+        mayorModel.localRotation = Quaternion.identity;
 
         // A step of 0 keeps the index and only rebuilds the browse model.
         UpdateSelectedMayor(0);
@@ -99,11 +99,11 @@ public class MayorManager : GameClass
 
     public void RestoreActiveMayor()
     {
-        int activeMayor = GetSaveManager().GetSaveData("ActiveMayor");
+        int savedMayorID = GetSaveManager().GetSaveData("ActiveMayor");
 
         for (int i = 0; i < possibleEntities.Count; i++)
         {
-            if(activeMayor == (int)possibleEntities[i].entityID)
+            if(savedMayorID == (int)possibleEntities[i].entityID)
             {
                 this.activeMayor = possibleEntities[i];
             }

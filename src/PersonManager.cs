@@ -44,7 +44,7 @@ public class PersonManager : EntityManager {
 	IEnumerator PlacePersonIEnumerator()
 	{
 		// Random.Range with ints excludes the maximum, so the wait is always exactly 4 seconds.
-		yield return new WaitForSeconds((float)UnityEngine.Random.Range (4, 5));
+		yield return new WaitForSeconds(UnityEngine.Random.Range (4, 5));
 		ActivatePerson();
 		StartCoroutine(PlacePersonIEnumerator());
 	}
@@ -53,7 +53,7 @@ public class PersonManager : EntityManager {
 	void ActivatePerson()
 	{
 		// Create a List of Vaiable People
-		System.Collections.Generic.List<PersonEntity> visablePeople = new System.Collections.Generic.List<PersonEntity>();
+		System.Collections.Generic.List<PersonEntity> hiddenPeople = new System.Collections.Generic.List<PersonEntity>();
 
 		// Search for Non-Visable People
 		for(int i=0; i < placedEntities.Count; i++)
@@ -63,15 +63,15 @@ public class PersonManager : EntityManager {
 			{
 				// Placed entities here are all PersonEntity, since PlaceGameEntity adds only
 				// those.
-				visablePeople.Add((PersonEntity)placedEntities[i]);
+				hiddenPeople.Add((PersonEntity)placedEntities[i]);
 			}
 		}
 
 		// Check if There are Non-Visable People
-		if(visablePeople.Count > 0)
+		if(hiddenPeople.Count > 0)
 		{
 			// Get a Random Person to Activate
-			PersonEntity personToInitialize = visablePeople[UnityEngine.Random.Range(0, visablePeople.Count)];
+			PersonEntity personToInitialize = hiddenPeople[UnityEngine.Random.Range(0, hiddenPeople.Count)];
 
 			// Activate Them
 			personToInitialize.gameObject.SetActive(true);

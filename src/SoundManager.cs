@@ -45,11 +45,9 @@ public class SoundManager : GameClass {
     /// left playing.
     /// </summary>
     public void ChangeMusic(AudioClip newMusic) {
-        if (newMusic != mainAudioSource.clip) {
-            if (newMusic != mainAudioSource.clip) { // dont stop same clip
-                mainAudioSource.clip = newMusic;
-                mainAudioSource.Play();
-            }
+        if (newMusic != mainAudioSource.clip) { // dont stop same clip
+            mainAudioSource.clip = newMusic;
+            mainAudioSource.Play();
         }
     }
 

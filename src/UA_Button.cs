@@ -10,7 +10,7 @@ public class UA_Button:MonoBehaviour {
 	protected Rect rect = new Rect ();
 	protected Texture2D normal;
 	protected Texture2D hover ;
-	protected Texture2D pressd ;
+	protected Texture2D pressed ;
 	protected Texture2D current;
 
 	protected bool IsDown;
@@ -39,7 +39,7 @@ public class UA_Button:MonoBehaviour {
 	{
 		normal = Resources.Load("button") as Texture2D;
 		hover = Resources.Load("button_hover") as Texture2D;
-		pressd= Resources.Load("button_pressed") as Texture2D;
+		pressed= Resources.Load("button_pressed") as Texture2D;
 
 		// The rect is sized from the normal texture; a missing resource leaves normal null and
 		// this throws.
@@ -69,7 +69,7 @@ public class UA_Button:MonoBehaviour {
 
 		if (Input.GetMouseButtonDown (0) && rect.Contains(mousePosition)) {
 			IsDown = true;
-			current = pressd;
+			current = pressed;
 
 			if (OnDown != null) {
 				OnDown ();

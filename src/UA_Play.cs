@@ -27,7 +27,7 @@ public class UA_Play : UA_Button
 
 		normal = Resources.Load("play") as Texture2D;
 		hover = Resources.Load("play_active") as Texture2D;
-		pressd= Resources.Load("play_pressed") as Texture2D;
+		pressed= Resources.Load("play_pressed") as Texture2D;
 
 		rect.width = normal.width;
 		rect.height = normal.height;

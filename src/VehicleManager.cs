@@ -14,7 +14,7 @@ public class VehicleManager : EntityManager {
 	void Awake() {
 		InitializeManager();
 		// The spawn loop runs for the life of the manager.
-		StartCoroutine(PlacePersonIEnumerator());
+		StartCoroutine(PlaceVehicleIEnumerator());
 	} // ends Awake
 	
 	public override GameEntity PlaceGameEntity(GameEntity gameEntityToPlace) {
@@ -27,18 +27,18 @@ public class VehicleManager : EntityManager {
 		return placedEntity;
 	} // ends PlaceGameEntity
 	
-	IEnumerator PlacePersonIEnumerator() {
+	IEnumerator PlaceVehicleIEnumerator() {
 		// The integer Random.Range excludes its upper bound, so the wait is 3, 4 or 5 seconds.
 		yield return new WaitForSeconds(Random.Range(3,6));
-		ActivatePerson();
-		StartCoroutine(PlacePersonIEnumerator());
-	} // ends PlacePersonIEnumerator
+		ActivateVehicle();
+		StartCoroutine(PlaceVehicleIEnumerator());
+	} // ends PlaceVehicleIEnumerator
 	
 	/// <summary>
 	/// Picks a random inactive vehicle from the fixed pool; if all are active, this tick spawns
 	/// nothing.
 	/// </summary>
-	void ActivatePerson() {
+	void ActivateVehicle() {
 		List<VehicleEntity> list = new List<VehicleEntity>();
 		for(int i=0;i<placedEntities.Count;i++) {
 			if(!placedEntities[i].gameObject.activeSelf) list.Add((VehicleEntity)placedEntities[i]);
@@ -55,6 +55,6 @@ public class VehicleManager : EntityManager {
 				entityToActivate.InitializeVehicle(false);
 			}
 		} // ends if we have placedEntities to use.
-	} // ends ActivatePerson
+	} // ends ActivateVehicle
 	
 } // ends VehicleManager Class
