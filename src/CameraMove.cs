@@ -7,10 +7,10 @@ public class CameraMove : GameClass
 {
     public  Camera cameraToMove;
 
-    private const float horizontalTimeTotal  = 10f;
-    private const float verticalTimeTotal = 12f;
-    private const float horizontalModifier   = 0.2f;
-    private const float verticalModifier   = 0.15f;
+    private const float horizontalTimeTotal = 10f;
+    private const float verticalTimeTotal   = 12f;
+    private const float horizontalModifier  = 0.2f;
+    private const float verticalModifier    = 0.15f;
 
     private bool moveLeft;
     private bool moveUp;
